@@ -24,7 +24,7 @@ namespace VeldeZo
         public static INavigation GlobalNavigation
         {
             get;
-            private set;
+            internal set;
         }
         public bool IsGlobalLoading
         {

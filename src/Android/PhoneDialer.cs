@@ -9,6 +9,7 @@ using Android.Telephony;
 using Android.Views;
 using System.Linq;
 using System.Threading.Tasks;
+[assembly: Xamarin.Forms.Dependency(typeof(VeldeZo.Android.PhoneDialer))]
 namespace VeldeZo.Android
 {
     /// <summary>

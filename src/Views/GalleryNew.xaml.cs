@@ -50,6 +50,7 @@ namespace VeldeZo.Views
             carouselContentList.Add(carouselContentThree);
             carouselContentList.Add(carouselContentFour);
             var test = new Carousel(carouselContentList);
+            Content = test;
         }
     }
 }

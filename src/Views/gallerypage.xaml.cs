@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using VeldeZo.GenericClasses;
 using VeldeZo.Models;
-using VeldeZo.Views.Detail_item;
 using VeldeZo.ViewModels;
 
 namespace VeldeZo.Views

@@ -1,0 +1,20 @@
+using System;
+using System.IO;
+using SQLite;
+using Xamarin.Forms;
+
+[assembly: Dependency(typeof(VeldeZo.LocalDB.SQLiteDb))]
+namespace VeldeZo.LocalDB
+{
+    /// <summary>
+    /// One database file in the app's personal folder.
+    /// </summary>
+    public class SQLiteDb : ISQLiteDb
+    {
+        public SQLiteAsyncConnection GetConnection()
+        {
+            var documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            return new SQLiteAsyncConnection(Path.Combine(documentsPath, "listings.db3"));
+        }
+    }
+}

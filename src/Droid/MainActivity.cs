@@ -1,0 +1,17 @@
+using Android.App;
+using Android.OS;
+using Xamarin.Forms.Platform.Android;
+
+namespace VeldeZo.Droid
+{
+    [Activity(MainLauncher = true)]
+    public class MainActivity : FormsAppCompatActivity
+    {
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            global::Xamarin.Forms.Forms.Init(this, bundle);
+            LoadApplication(new App());
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace VeldeZo.Models
+{
+    public class FullScreenImage : Image
+    {
+    }
+}
