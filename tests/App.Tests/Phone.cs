@@ -19,7 +19,7 @@ namespace AppTests
     /// </summary>
     static class Phone
     {
-        public static readonly Server Server = Server.Start(0);
+        public static readonly Server StandInServer = Server.Start(0);
         public const string Account = "EAAB-test-account";
         static int _logStart;
 
@@ -32,8 +32,8 @@ namespace AppTests
         public static async Task Run(Func<Task> test, string apiUrl = null)
         {
             Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory().FullName);
-            Environment.SetEnvironmentVariable("API_URL", apiUrl ?? Server.Url + "/api");
-            Environment.SetEnvironmentVariable("GRAPH_URL", Server.Url);
+            Environment.SetEnvironmentVariable("API_URL", apiUrl ?? StandInServer.Url + "/api");
+            Environment.SetEnvironmentVariable("GRAPH_URL", StandInServer.Url);
             Environment.SetEnvironmentVariable("FACEBOOK_TOKEN", Account);
             Environment.SetEnvironmentVariable("PHONE_NUMBER", "55551234");
             DeviceUser.Reset();
@@ -57,14 +57,15 @@ namespace AppTests
             }, null);
             Assert.Same(done.Task, await Task.WhenAny(done.Task, Task.Delay(60000)));
             await done.Task;
-            Assert.Null(MainLooper.Instance.Crash);
+            await Task.Delay(500);
+            Assert.True(MainLooper.Instance.Crash == null, MainLooper.Instance.Crash?.ToString());
         }
 
         public static async Task Until(Func<bool> condition, string what)
         {
             for (int i = 0; i < 500 && !condition(); i++)
                 await Task.Delay(20);
-            Assert.True(condition(), "never seen: " + what);
+            Assert.True(condition(), $"never seen: {what}\n{string.Join("\n", Log.TakeLast(8))}");
         }
 
         public static async Task<T> Shown<T>() where T : Page
