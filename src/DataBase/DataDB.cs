@@ -94,9 +94,7 @@ namespace VeldeZo.DataBase
             var response = await _api.Get<FacebookResponse>(url);
             if (!(response.Result is FacebookResponse fb))
                 return false;
-            await _connection.CreateTableAsync<FacebookUser>();
-            await _connection.DeleteAllAsync<FacebookUser>();
-            await _connection.InsertAsync(new FacebookUser
+            var user = new FacebookUser
             {
                 id_FacebookUser = 1,
                 Id = fb.Id,
@@ -111,6 +109,12 @@ namespace VeldeZo.DataBase
                 Locale = fb.Locale,
                 Link = fb.Link,
                 IsVerified = fb.IsVerified
+            };
+            await _connection.RunInTransactionAsync(db =>
+            {
+                db.CreateTable<FacebookUser>();
+                db.DeleteAll<FacebookUser>();
+                db.Insert(user);
             });
             return true;
         }
@@ -156,8 +160,11 @@ namespace VeldeZo.DataBase
         /// </summary>
         public async Task<bool> SetFav(TCItem item)
         {
-            await _connection.CreateTableAsync<TCItem>();
-            await _connection.InsertOrReplaceAsync(item);
+            await _connection.RunInTransactionAsync(db =>
+            {
+                db.CreateTable<TCItem>();
+                db.InsertOrReplace(item);
+            });
             var response = await _api.Post<object>(Api("favs"), new { item.id_item, item.isliked }, Tkn);
             return response.IsSuccess;
         }
@@ -178,16 +185,21 @@ namespace VeldeZo.DataBase
         /// <summary>
         /// The stored rows of T that meet the condition, when they are at most days old; else the
         /// server's rows from path (posted with body when there is one), stamped with SyncDate and
-        /// stored in their place. Null when the server cannot be reached.
+        /// stored in their place. Null when the server cannot be reached. Each visit to the table is
+        /// one transaction, as pages drop and create these tables while others load.
         /// </summary>
         async Task<List<T>> Sync<T>(int days, string path, object body, string condition, params object[] args) where T : new()
         {
-            await _connection.CreateTableAsync<T>();
             var table = typeof(T).Name;
             if (days > 0)
             {
+                List<T> stored = null;
                 var since = DateTime.Now.AddDays(-days).Ticks;
-                var stored = await _connection.QueryAsync<T>($"select * from {table} where {condition} and SyncDate >= ?", args.Append(since).ToArray());
+                await _connection.RunInTransactionAsync(db =>
+                {
+                    db.CreateTable<T>();
+                    stored = db.Query<T>($"select * from {table} where {condition} and SyncDate >= ?", args.Append(since).ToArray());
+                });
                 if (stored.Count > 0)
                     return stored;
             }
@@ -196,8 +208,12 @@ namespace VeldeZo.DataBase
                 return null;
             var syncDate = typeof(T).GetProperty("SyncDate");
             rows.ForEach(row => syncDate.SetValue(row, DateTime.Now));
-            await _connection.ExecuteAsync($"delete from {table} where {condition}", args);
-            await _connection.InsertAllAsync(rows, "OR REPLACE");
+            await _connection.RunInTransactionAsync(db =>
+            {
+                db.CreateTable<T>();
+                db.Execute($"delete from {table} where {condition}", args);
+                db.InsertAll(rows, "OR REPLACE", false);
+            });
             return rows;
         }
     }

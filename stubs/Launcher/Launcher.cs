@@ -1,5 +1,5 @@
-// Stand-in for what Android does at a tap on the app's icon: it gives the app its personal folder,
-// creates the app's Application class (the one marked [Application]), takes its launcher activity
+// Stand-in for what Android does at a tap on the app's icon: it gives the app its personal folder
+// (the Documents folder of HOME, where .NET looks for it on Linux), creates the app's Application class (the one marked [Application]), takes its launcher activity
 // ([Activity(MainLauncher = true)]) through create, start and resume on the main thread, and keeps
 // the app running until it crashes.
 using System;
@@ -13,8 +13,10 @@ using StandIn;
 
 public static class Launcher
 {
-    public static Activity Tap(Assembly app)
+    public static Activity Tap(Assembly app, string home)
     {
+        Directory.CreateDirectory(Path.Combine(home, "Documents"));
+        Environment.SetEnvironmentVariable("HOME", home);
         Activity activity = null;
         MainLooper.Instance.Send(_ =>
         {
@@ -31,10 +33,7 @@ public static class Launcher
 
     static int Main()
     {
-        var files = Path.Combine(AppContext.BaseDirectory, "files");
-        Directory.CreateDirectory(files);
-        Environment.SetEnvironmentVariable("HOME", files);
-        Tap(typeof(VeldeZo.App).Assembly);
+        Tap(typeof(VeldeZo.App).Assembly, Path.Combine(AppContext.BaseDirectory, "device"));
         while (MainLooper.Instance.Crash == null)
             Thread.Sleep(500);
         return 1;

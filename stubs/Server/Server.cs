@@ -7,11 +7,12 @@ using System.Text.Json.Nodes;
 public class Server
 {
     readonly JsonObject _data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json"))).AsObject();
-    readonly ConcurrentDictionary<string, ConcurrentDictionary<string, bool>> _favs = new();
     WebApplication _web;
 
     /// <summary>Registered devices: token to device id.</summary>
     public ConcurrentDictionary<string, string> Devices { get; } = new();
+    /// <summary>Favourite listings by device token.</summary>
+    public ConcurrentDictionary<string, ConcurrentDictionary<string, bool>> Favourites { get; } = new();
     public ConcurrentQueue<JsonObject> Quotes { get; } = new();
     /// <summary>Contact details by user id.</summary>
     public ConcurrentDictionary<string, JsonObject> Contacts { get; } = new();
@@ -70,7 +71,7 @@ public class Server
             var device = Device(request);
             if (device == null)
                 return Results.Unauthorized();
-            var favs = _favs.GetOrAdd(device, _ => new());
+            var favs = Favourites.GetOrAdd(device, _ => new());
             var rows = Rows("listings").Where(l => favs.ContainsKey((string)l["id_item"])).Select(l => l.DeepClone());
             return Results.Json(Page(rows, start, count).Select(l => { l["isliked"] = 1; return l; }));
         });
@@ -82,7 +83,7 @@ public class Server
                 return Results.Unauthorized();
             if (!Listed(id))
                 return Results.NotFound();
-            var favs = _favs.GetOrAdd(device, _ => new());
+            var favs = Favourites.GetOrAdd(device, _ => new());
             if ((int)body["isliked"] > 0)
                 favs[id] = true;
             else

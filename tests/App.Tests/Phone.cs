@@ -31,7 +31,6 @@ namespace AppTests
         /// <summary>Starts the app and, unless its server is given, waits for the home page's listings.</summary>
         public static async Task Run(Func<Task> test, string apiUrl = null)
         {
-            Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory().FullName);
             Environment.SetEnvironmentVariable("API_URL", apiUrl ?? StandInServer.Url + "/api");
             Environment.SetEnvironmentVariable("GRAPH_URL", StandInServer.Url);
             Environment.SetEnvironmentVariable("FACEBOOK_TOKEN", Account);
@@ -44,7 +43,7 @@ namespace AppTests
             {
                 try
                 {
-                    Launcher.Tap(typeof(App).Assembly);
+                    Launcher.Tap(typeof(App).Assembly, Directory.CreateTempSubdirectory().FullName);
                     if (apiUrl == null)
                         await Until(() => RunningApp.Properties.ContainsKey("Tkn") && Top is pagemenu home && home.Find<ListView>("TopTCItemsView").ItemsSource != null, "home loaded");
                     await test();
