@@ -75,6 +75,17 @@ namespace AppTests
         });
 
         [Fact]
+        public Task StoredRowsServeCallsWithinTheirAgeAndZeroAlwaysAsksTheServer() => Run(async () =>
+        {
+            Assert.Equal(2, (await App.db.GetLocations("101", 7)).Count);
+            Environment.SetEnvironmentVariable("API_URL", "http://127.0.0.1:1/api");
+            Assert.Equal(2, (await App.db.GetLocations("101", 7)).Count);
+            Assert.Empty(await App.db.GetLocations("101", 0));
+            Assert.Empty(await App.db.GetLocations("102", 7));
+            Assert.Null(await App.db.GetBussinesDB("1", 0));
+        });
+
+        [Fact]
         public Task CallAsksForThePermissionThenCallsTheSeller() => Run(async () =>
         {
             var call = Button(await OpenListing("btn", 0), "Llamar");
