@@ -15,8 +15,7 @@ namespace VeldeZo.carousel
     }
 
     /// <summary>
-    /// Shows one slide at a time, under it one indicator button per slide that moves to it; a swipe
-    /// moves to the next or the previous slide.
+    /// Shows one slide at a time, under it one indicator button per slide that moves to it.
     /// </summary>
     public class Carousel : ContentView
     {
@@ -32,19 +31,12 @@ namespace VeldeZo.carousel
                 int position = i;
                 _indicators.Children.Add(new Button { Text = "●", BackgroundColor = Color.Transparent, Command = new Command(() => MoveTo(position)) });
             }
-            GestureRecognizers.Add(new SwipeGestureRecognizer { Direction = SwipeDirection.Left, Command = new Command(() => MoveTo(Position + 1)) });
-            GestureRecognizers.Add(new SwipeGestureRecognizer { Direction = SwipeDirection.Right, Command = new Command(() => MoveTo(Position - 1)) });
             Content = new StackLayout { Spacing = 0, Children = { _slide, _indicators } };
             MoveTo(0);
         }
 
-        public int Position { get; private set; }
-
         void MoveTo(int position)
         {
-            if (position < 0 || position >= _slides.Count)
-                return;
-            Position = position;
             var slide = _slides[position];
             BackgroundColor = slide.BackgroundColor;
             _slide.Content = new StackLayout

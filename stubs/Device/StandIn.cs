@@ -56,6 +56,7 @@ namespace StandIn
             MainLooper.Instance.Post(_ => open(button), null);
         }
 
+        /// <summary>A new user, on a freshly installed app: no answers, no permissions.</summary>
         public static void Reset()
         {
             lock (_answers)

@@ -109,10 +109,16 @@ namespace AppTests
         {
             OpenSection("Perfil");
             var page = await Shown<profile>();
-            var button = page.Find<Button>("btnFbLogin");
-            ((Xamarin.Forms.Platform.Android.ButtonRenderer)Xamarin.Forms.Platform.Android.Platform.GetRenderer(button)).Control.PerformClick();
-            await Until(() => !button.IsVisible, "signed in");
+            TapFacebookLogin(page);
+            await Until(() => !page.Find<Button>("btnFbLogin").IsVisible, "signed in");
             return page;
+        }
+
+        /// <summary>Taps the native button that the Facebook button's renderer made.</summary>
+        public static void TapFacebookLogin(profile page)
+        {
+            var renderer = Xamarin.Forms.Platform.Android.Platform.GetRenderer(page.Find<Button>("btnFbLogin"));
+            ((Xamarin.Forms.Platform.Android.ButtonRenderer)renderer).Control.PerformClick();
         }
     }
 }

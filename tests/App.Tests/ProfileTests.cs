@@ -48,12 +48,11 @@ namespace AppTests
         {
             Environment.SetEnvironmentVariable("FACEBOOK_TOKEN", "EAAB-unknown");
             var page = await OpenProfile();
-            var button = page.Find<Button>("btnFbLogin");
-            ((Xamarin.Forms.Platform.Android.ButtonRenderer)Xamarin.Forms.Platform.Android.Platform.GetRenderer(button)).Control.PerformClick();
+            TapFacebookLogin(page);
             await Logged("Facebook login (public_profile, email)");
             Assert.False(await App.db.GetFBProfileDB("EAAB-unknown"));
             Assert.Null(await App.db.GetFbUser());
-            Assert.True(button.IsVisible);
+            Assert.True(page.Find<Button>("btnFbLogin").IsVisible);
         });
 
         [Fact]
