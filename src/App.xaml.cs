@@ -43,11 +43,12 @@ namespace VeldeZo
             string idDevice = "idDevice";
             CrossFirebasePushNotification.Current.Subscribe("general");
             CrossFirebasePushNotification.Current.OnTokenRefresh += (s, p) => {
+                Application.Current.Properties[idDevice] = p.Token;
             };
 
-            // Stored only when the key is absent, so a token that changes later never replaces the
-            // first one.
-            if (!Application.Current.Properties.ContainsKey(idDevice))
+            // Replaced at every start once the token is known, and by each refreshed token, so a
+            // token that changes never leaves the old one stored.
+            if (!Application.Current.Properties.ContainsKey(idDevice) || !string.IsNullOrEmpty(CrossFirebasePushNotification.Current.Token))
                 Application.Current.Properties[idDevice] = CrossFirebasePushNotification.Current.Token;
         }   
 

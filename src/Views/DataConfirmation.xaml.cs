@@ -15,7 +15,7 @@ namespace VeldeZo.Views
             InitializeComponent();
             _id_item = id_item;
             // The folder prefix is chosen per platform, and Android uses no folder.
-            var _icon = string.Format("{0}{1}", Device.OnPlatform("Icons/", "", "Assets/Icons"), "iconpencil.png");
+            var _icon = string.Format("{0}{1}", Device.OnPlatform("Icons/", "", "Assets/Icons/"), "iconpencil.png");
             ToolbarItems.Add(new ToolbarItem("Filter", _icon, async () => {
                 await Navigation.PushAsync(new ProfileEdit { Title = "Edita tu perfil" });
             }, ToolbarItemOrder.Default, 0));
@@ -41,8 +41,13 @@ namespace VeldeZo.Views
             }
         }
 
-        void OnConfirm(object sender, EventArgs e)
+        async void OnConfirm(object sender, EventArgs e)
         {
+            // The tap may come before LoadData has read the stored profile; with none stored there
+            // is no one to quote for.
+            _profile = _profile ?? await App.db.GetFbUser();
+            if (_profile == null)
+                return;
             // The third argument passes the "don't show again" switch state.
             App.db.Cotizar(_id_item, _profile.Id, askConfirm.IsToggled);
             App.GlobalNavigation.PopAsync();

@@ -35,15 +35,18 @@ namespace VeldeZo.Views
 
         async void OnUpdateProfile(object sender, System.EventArgs e)
         {
-            if(ValidateFields())
+            // The tap may come before LoadData has read the stored profile; with none stored there
+            // is nothing to update.
+            _profile = _profile ?? await App.db.GetFbUser();
+            if(ValidateFields() && _profile != null)
             {
                 _profile.Name = profileName.Text;
                 _profile.Email = profileEmail.Text;
                 _profile.Phone = profilePhone.Text;
                 App.db.ContactInfo(_profile);
+                // Only once the fields passed, so after the alert the user can still correct them.
+                Navigation.PopAsync();
             }
-            // Runs whether or not the fields passed.
-            Navigation.PopAsync();
         }
 
         private bool ValidateFields()

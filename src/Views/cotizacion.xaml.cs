@@ -58,7 +58,7 @@ namespace VeldeZo.Views
             mensualidad.Text = Math.Round(montomensual, 2).ToString("c", gt);
             // Snaps the slider to the rounded step; the handler runs again only if this changes
             // the value.
-            barra.Value = paso * StepValue;
+            barra.Value = paso * _tcitem.stepValue;
         }
     }
 }

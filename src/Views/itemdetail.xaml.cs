@@ -29,7 +29,7 @@ namespace VeldeZo.Views
         {
             _tcitem = tcitem;
             InitializeComponent();
-            var iconshare = String.Format($"{Device.OnPlatform("Icons/", "", "Assets/Icons")}iconoshare.png");
+            var iconshare = String.Format($"{Device.OnPlatform("Icons/", "", "Assets/Icons/")}iconoshare.png");
             ToolbarItems.Add(new ToolbarItem("Share", iconshare, async () =>
             {
                 ShareInfo(_tcitem.DisplayName, _tcitem.description, "http://listings.example");
@@ -74,8 +74,8 @@ namespace VeldeZo.Views
                     try { fimage3.Source = featuredImages[2].urlImage; } catch (Exception) { }
                 }
                 var List_Bussines = await App.db.GetBussinesDB(_tcitem.id_negocio, 0);
-                // The null check covers only a null list; an empty list throws at index 0 here.
-                BussinesImage.Source = List_Bussines != null ? List_Bussines[0].url_image : "iconoperfil.png";
+                // A null or empty list keeps the default picture.
+                BussinesImage.Source = List_Bussines?.Count > 0 ? List_Bussines[0].url_image : "iconoperfil.png";
                 // The phone number is read once per install and kept in application properties;
                 // later appearances skip the dialer.
                 if (!Application.Current.Properties.ContainsKey(strPhoneKey))

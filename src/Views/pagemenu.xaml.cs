@@ -21,7 +21,7 @@ namespace VeldeZo.Views
         {
 
             InitializeComponent();
-            var filter = string.Format("{0}{1}", Device.OnPlatform<string>("Icons/", "", "Assets/Icons"), "iconolupablanco.png");
+            var filter = string.Format("{0}{1}", Device.OnPlatform<string>("Icons/", "", "Assets/Icons/"), "iconolupablanco.png");
             var toolbar = new ToolbarItem("Filter", filter, async () =>
              {
                  await Navigation.PushAsync(new search(),true);

@@ -45,6 +45,7 @@ namespace AppTests
             await OpenListing("btn", 1);
             Assert.Equal("0", RunningApp.Properties["PhoneNumber"]);
             Assert.Single(Log, l => l.Contains("READ_PHONE_STATE"));
+            Assert.Equal("iconoperfil.png", Source((await OpenListing("btn5", 0)).Find<Image>("BussinesImage")));
         });
 
         [Fact]
@@ -183,6 +184,10 @@ namespace AppTests
             await Answer("¿Que cotización deseas?", "Personalizada");
             await Until(() => StandInServer.Quotes.Count(q => (string)q["id_item"] == "101") == 3, "sent without asking");
             Assert.IsType<itemdetail>(Top);
+            var early = new DataConfirmation("102");
+            await App.GlobalNavigation.PushAsync(early);
+            Tap(Button(early, "Confirmar"));
+            await Until(() => StandInServer.Quotes.Any(q => (string)q["id_item"] == "102" && (string)q["id_user"] == "10150001"), "confirmed before the profile showed");
         });
     }
 }

@@ -29,6 +29,12 @@ namespace AppTests
             Tap(page.ToolbarItems[0]);
             await Answer("Ups! Al parecer no has iniciado sesión, inicia sesión luego edita", "Ok");
             Assert.IsType<profile>(Top);
+            var edit = new ProfileEdit();
+            await App.GlobalNavigation.PushAsync(edit);
+            (edit.Find<Entry>("profileName").Text, edit.Find<Entry>("profileEmail").Text, edit.Find<Entry>("profilePhone").Text) = ("Ana", "ana@correo.example", "55554444");
+            Tap(edit.Descendants().OfType<Button>().Single());
+            await Task.Delay(500);
+            Assert.Same(edit, Top);
         });
 
         [Fact]
@@ -60,22 +66,26 @@ namespace AppTests
         {
             await SignIn();
             var page = await OpenProfile();
+            Tap(page.ToolbarItems[0]);
+            var edit = await Shown<ProfileEdit>();
+            Assert.Equal("Edita tu perfil", edit.Title);
+            var entries = new[] { "profileName", "profileEmail", "profilePhone" }.Select(n => edit.Find<Entry>(n)).ToList();
+            await Until(() => entries[0].Text == page.Find<Label>("profileName").Text, "profile loaded");
+            entries[1].Text = "ana@";
+            Assert.Equal(Color.Red, entries[1].TextColor);
             foreach (var (name, email, phone, saved) in new[] { ("", "ana@correo.example", "55554444", false), ("Ana", "ana@correo.example", "1234567", false), ("Ana María López", "ana.maria@correo.example", "55554444", true) })
             {
-                Tap(page.ToolbarItems[0]);
-                var edit = await Shown<ProfileEdit>();
-                Assert.Equal("Edita tu perfil", edit.Title);
-                var entries = new[] { "profileName", "profileEmail", "profilePhone" }.Select(n => edit.Find<Entry>(n)).ToList();
-                await Until(() => entries[0].Text == page.Find<Label>("profileName").Text, "profile loaded");
-                entries[1].Text = "ana@";
-                Assert.Equal(Color.Red, entries[1].TextColor);
                 (entries[0].Text, entries[1].Text, entries[2].Text) = (name, email, phone);
                 Assert.Equal(Color.Default, entries[1].TextColor);
                 Tap(edit.Descendants().OfType<Button>().Single());
                 if (!saved)
+                {
                     await Answer("Olvidas algo!", "OK");
-                await Shown<profile>();
+                    await Task.Delay(200);
+                    Assert.Same(edit, Top);
+                }
             }
+            await Shown<profile>();
             await Until(() => page.Find<Label>("profilePhone").Text == "55554444", "stored");
             Assert.Equal(new[] { "Ana María López", "ana.maria@correo.example" }, new[] { "profileName", "profileEmail" }.Select(n => page.Find<Label>(n).Text));
             await Until(() => StandInServer.Contacts.TryGetValue("10150001", out var c) && (string)c["Phone"] == "55554444" && (string)c["Name"] == "Ana María López", "sent");

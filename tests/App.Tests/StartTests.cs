@@ -21,6 +21,9 @@ namespace AppTests
             var home = await Shown<pagemenu>();
             Assert.Equal("Inicio", home.Title);
             Assert.Contains("Page: Inicio", Log);
+            RunningApp.Properties["idDevice"] = "token-before";
+            RunningApp.SendStart();
+            Assert.Equal(CrossFirebasePushNotification.Current.Token, RunningApp.Properties["idDevice"]);
         });
     }
 }
