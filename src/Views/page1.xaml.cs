@@ -2,12 +2,11 @@ namespace VeldeZo.Views {
     using System;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
-    using Models;
     using VeldeZo.Models;
         
         
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class page1 : global::Xamarin.Forms.ContentPage {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class page1 : ContentPage {
         
         public page1() {
             this.InitializeComponent();

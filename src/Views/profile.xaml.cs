@@ -8,9 +8,9 @@ using Xamarin.Forms.Xaml;
 using VeldeZo.Views;
 namespace VeldeZo.Views {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class profile : global::Xamarin.Forms.ContentPage {
-		global::SQLite.SQLiteAsyncConnection _connection;
-		global::VeldeZo.GenericClasses.FacebookUser _profile;
+	public partial class profile : ContentPage {
+		SQLite.SQLiteAsyncConnection _connection;
+		GenericClasses.FacebookUser _profile;
 		
 		public profile ()
 		{
@@ -18,10 +18,7 @@ namespace VeldeZo.Views {
 			_connection = DependencyService.Get<ISQLiteDb>().GetConnection();
 	
 			// Asigno acciones a métodos de clase
-			App.PostSuccessFacebookAction = new Action<string>(
-					(tkn) => {
-				FbGetInfoAsync(tkn);
-			});
+			App.PostSuccessFacebookAction = FbGetInfoAsync;
 
 		}
 	
@@ -76,9 +73,9 @@ namespace VeldeZo.Views {
 		{
 			if (tkn != "" && tkn != null)
 			{
-				var task = await App.db.GetFBProfileDB(tkn);
+				var success = await App.db.GetFBProfileDB(tkn);
 
-				if (task)
+				if (success)
 				{
 					LoadData();
 				}
