@@ -22,8 +22,8 @@ namespace VeldeZo.Android
         /// <summary>
         /// Request code sent with both the CallPhone and the ReadPhoneState permission requests.
         /// </summary>
-        const int RequestLocationId = 0;
-        readonly string[] PermissionsLocation =
+        const int RequestPhoneId = 0;
+        readonly string[] PermissionsCall =
         {
           Manifest.Permission.CallPhone
         };
@@ -39,7 +39,7 @@ namespace VeldeZo.Android
         public Task<bool> DialAsync(string number)
         {
             var context = Xamarin.Forms.Forms.Context;
-            var mainDisplayInfo = ((global::Android.App.Activity)Xamarin.Forms.Forms.Context).Window.DecorView;
+            var rootView = ((global::Android.App.Activity)Xamarin.Forms.Forms.Context).Window.DecorView;
             global::Android.App.Activity _activity = Xamarin.Forms.Forms.Context as global::Android.App.Activity;
 
             if (ContextCompat.CheckSelfPermission(context, Manifest.Permission.CallPhone) == Permission.Granted)
@@ -62,14 +62,14 @@ namespace VeldeZo.Android
             {
                 // An indefinite snackbar stays until dismissed, and its OK button asks for the
                 // permission again.
-                Snackbar.Make(mainDisplayInfo,
+                Snackbar.Make(rootView,
                                 "El acceso a llamadas es necesario para llamar a los vendedores.",
                                 Snackbar.LengthIndefinite)
-                                .SetAction("OK", v => ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsLocation, RequestLocationId))
+                                .SetAction("OK", v => ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsCall, RequestPhoneId))
                                 .Show();
             }
           
-            ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsLocation, RequestLocationId);
+            ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsCall, RequestPhoneId);
             return Task.FromResult(false);
         }
 
@@ -81,7 +81,7 @@ namespace VeldeZo.Android
         public string GetPhoneNumber()
         {
             var context = Xamarin.Forms.Forms.Context;
-            var mainDisplayInfo = ((global::Android.App.Activity)Xamarin.Forms.Forms.Context).Window.DecorView;
+            var rootView = ((global::Android.App.Activity)Xamarin.Forms.Forms.Context).Window.DecorView;
             global::Android.App.Activity _activity = Xamarin.Forms.Forms.Context as global::Android.App.Activity;
 
 
@@ -105,14 +105,14 @@ namespace VeldeZo.Android
             }
             if (ActivityCompat.ShouldShowRequestPermissionRationale(_activity, Manifest.Permission.ReadPhoneState))
             {
-                Snackbar.Make(mainDisplayInfo,
+                Snackbar.Make(rootView,
                                 "El acceso a tu numero es necesario para contactar con vendedores.",
                                 Snackbar.LengthIndefinite)
-                                .SetAction("OK", v => ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsPhone, RequestLocationId))
+                                .SetAction("OK", v => ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsPhone, RequestPhoneId))
                                 .Show();
             }
          
-            ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsPhone, RequestLocationId);
+            ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsPhone, RequestPhoneId);
             return "0";
         }
         /// <summary>
@@ -122,9 +122,9 @@ namespace VeldeZo.Android
         public static bool IsIntentAvailable(Context context, Intent intent)
         {
             var packageManager = context.PackageManager;
-            var list = packageManager.QueryIntentServices(intent, PackageInfoFlags.MatchDefaultOnly)
+            var available = packageManager.QueryIntentServices(intent, PackageInfoFlags.MatchDefaultOnly)
                 .Union(packageManager.QueryIntentActivities(intent, PackageInfoFlags.MatchDefaultOnly)).Any();
-            if (list)
+            if (available)
                 return true;
 
             var manager = TelephonyManager.FromContext(context);

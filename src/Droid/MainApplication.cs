@@ -15,8 +15,8 @@ namespace VeldeZo.Droid
         /// Xamarin.Android needs this constructor to build the managed wrapper when Android creates
         /// the application.
         /// </summary>
-        public MainApplication(System.IntPtr handle, JniHandleOwnership transer)
-          :base(handle, transer)
+        public MainApplication(System.IntPtr handle, JniHandleOwnership transfer)
+          :base(handle, transfer)
         {
         }
 

@@ -15,8 +15,8 @@ namespace VeldeZo.Views
             InitializeComponent();
             _id_item = id_item;
             // The folder prefix is chosen per platform, and Android uses no folder.
-            var _icon = string.Format("{0}{1}", Device.OnPlatform("Icons/", "", "Assets/Icons/"), "iconpencil.png");
-            ToolbarItems.Add(new ToolbarItem("Filter", _icon, async () => {
+            var icon = string.Format("{0}{1}", Device.OnPlatform("Icons/", "", "Assets/Icons/"), "iconpencil.png");
+            ToolbarItems.Add(new ToolbarItem("Filter", icon, async () => {
                 await Navigation.PushAsync(new ProfileEdit { Title = "Edita tu perfil" });
             }, ToolbarItemOrder.Default, 0));
         }

@@ -38,15 +38,15 @@ namespace VeldeZo.Views
             page4.Content2 = "If You Have Any Questions!";
 
             // The order of adding sets the swipe order, with the contact page last of the four.
-            ObservableCollection<CarouselContent> ivolumes = new ObservableCollection<CarouselContent>();
+            ObservableCollection<CarouselContent> pages = new ObservableCollection<CarouselContent>();
 
-            ivolumes.Add(page1);
-            ivolumes.Add(page2);
-            ivolumes.Add(page3);
-            ivolumes.Add(page4);
+            pages.Add(page1);
+            pages.Add(page2);
+            pages.Add(page3);
+            pages.Add(page4);
 
             // Create the "carousel"
-            var carousel = new Carousel(ivolumes);
+            var carousel = new Carousel(pages);
 
             Content = carousel;
         }

@@ -43,7 +43,7 @@ namespace VeldeZo.Views
 
             // urlImage must be an absolute URI. new Uri throws on null or relative strings, and
             // inside async void OnAppearing that exception is unhandled.
-            UriImageSource iover = new UriImageSource
+            UriImageSource source = new UriImageSource
             {
                 Uri = new Uri(img)
             };
@@ -52,7 +52,7 @@ namespace VeldeZo.Views
             lblpage.HorizontalOptions = LayoutOptions.Center;
             FullScreenImage fullscreenimage = new FullScreenImage
             {
-                Source = iover,
+                Source = source,
                 Aspect = Aspect.Fill,
                 VerticalOptions = LayoutOptions.Center
             };

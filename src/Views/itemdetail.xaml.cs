@@ -73,9 +73,9 @@ namespace VeldeZo.Views
                     try { fimage2.Source = featuredImages[1].urlImage; } catch (Exception) { }
                     try { fimage3.Source = featuredImages[2].urlImage; } catch (Exception) { }
                 }
-                var List_Bussines = await App.db.GetBussinesDB(_tcitem.id_negocio, 0);
+                var bussines = await App.db.GetBussinesDB(_tcitem.id_negocio, 0);
                 // A null or empty list keeps the default picture.
-                BussinesImage.Source = List_Bussines?.Count > 0 ? List_Bussines[0].url_image : "iconoperfil.png";
+                BussinesImage.Source = bussines?.Count > 0 ? bussines[0].url_image : "iconoperfil.png";
                 // The phone number is read once per install and kept in application properties;
                 // later appearances skip the dialer.
                 if (!Application.Current.Properties.ContainsKey(strPhoneKey))
@@ -96,14 +96,14 @@ namespace VeldeZo.Views
         }
         async void irUbicacion(object sender, EventArgs ea)
         {
-            var LOCATIONS = await App.db.GetLocations(_tcitem.id_item, 7);
-            if (LOCATIONS.Count == 1)
+            var locations = await App.db.GetLocations(_tcitem.id_item, 7);
+            if (locations.Count == 1)
             {
-                MultiMaps.LaunchMapApp(LOCATIONS[0]);
+                MultiMaps.LaunchMapApp(locations[0]);
             }
             else
             {
-                await Navigation.PushModalAsync(new ModalAddresses(LOCATIONS));
+                await Navigation.PushModalAsync(new ModalAddresses(locations));
             }
         }
         async void onFav(object sender, EventArgs e)

@@ -34,8 +34,8 @@ namespace VeldeZo.Views
         async void OnItemSelected(object sender, ItemTappedEventArgs e)
         {
             // Items come from the list bound on appearance, so each tapped item is a TCItem.
-            TCItem todoItem = (TCItem)e.Item;
-            OpenPage(todoItem);
+            TCItem item = (TCItem)e.Item;
+            OpenPage(item);
         }
 
         async void OpenPage(TCItem item)

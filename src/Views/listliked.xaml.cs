@@ -17,12 +17,12 @@ namespace VeldeZo.Views
         }
         protected override async void OnAppearing()
         {
-            var DataDB = new DataDB();
+            var dataDB = new DataDB();
             // Loads only the first time the page appears; returning from a details page keeps the
             // already bound list instead of querying again.
             if (TCItemView.ItemsSource == null)
             {
-                TCItemView.ItemsSource = await DataDB.GetFavsDB(0, 0, 0);
+                TCItemView.ItemsSource = await dataDB.GetFavsDB(0, 0, 0);
             }
         }
         async void OnItemSelected(object sender, ItemTappedEventArgs e)

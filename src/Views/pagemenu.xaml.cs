@@ -62,10 +62,10 @@ namespace VeldeZo.Views
             SaveNewUserAsync();
             // The argument 0 is passed through to GetTCItemsDB as given; Reco, Pop and Top feed
             // the three sections of the Top tab.
-            VMFeaturedTCItems tCItem = await dt.GetTCItemsDB(0);
-            SvHRecomendadas.Content =GetHLayout(tCItem.Reco);
-            SvHPopulares.Content = GetHLayout(tCItem.Pop);
-            TopTCItemsView.ItemsSource = tCItem.Top;
+            VMFeaturedTCItems featured = await dt.GetTCItemsDB(0);
+            SvHRecomendadas.Content =GetHLayout(featured.Reco);
+            SvHPopulares.Content = GetHLayout(featured.Pop);
+            TopTCItemsView.ItemsSource = featured.Top;
 
 
             cargando.IsRunning = false;
@@ -75,22 +75,22 @@ namespace VeldeZo.Views
         /// Builds one horizontal strip of cards 130 high, each card 120 wide: a 60-high image with
         /// a 50x30 type badge over its top-left corner, a two-line name, then the price.
         /// </summary>
-        StackLayout GetHLayout(IEnumerable<TCItemF> Odatos)
+        StackLayout GetHLayout(IEnumerable<TCItemF> items)
         {
             int HeightLayout = 130;
             int WidthLayout = 120;
             int HeightImage = 60;
             int WidthText = 50;
             int HeightText = 30;
-           StackLayout ORHistory = new StackLayout() {
+           StackLayout strip = new StackLayout() {
                 HeightRequest = HeightLayout,
                 Orientation = StackOrientation.Horizontal,
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
 
-            foreach (TCItemF item in Odatos)
+            foreach (TCItemF item in items)
             {
-                StackLayout OSHistory = new StackLayout()
+                StackLayout card = new StackLayout()
                 {
                     Padding = 0,
                     BackgroundColor = Color.White,
@@ -110,7 +110,7 @@ namespace VeldeZo.Views
                 }
                 };
                 
-                Image Ihistory = new Image() {
+                Image image = new Image() {
                     Source = new UriImageSource
                     {
                         Uri = new Uri(item.img)
@@ -123,15 +123,15 @@ namespace VeldeZo.Views
 
                 };
                
-                RelativeLayout RLhistory =new RelativeLayout();
-                RLhistory.Children.Add(Ihistory,
+                RelativeLayout imageLayout =new RelativeLayout();
+                imageLayout.Children.Add(image,
                     Constraint.RelativeToParent(parent => {
                         System.Console.WriteLine("X coordenates " + parent.X);
                         return parent.X; }),
                    Constraint.RelativeToParent(parent =>{ return parent.Y; }),
                     Constraint.Constant(WidthLayout),
                     Constraint.Constant(HeightImage));
-                RLhistory.Children.Add(new Label
+                imageLayout.Children.Add(new Label
                 {
                     Text = item.strType,
                     BackgroundColor = Color.FromHex(item.HexColor),
@@ -156,13 +156,13 @@ namespace VeldeZo.Views
                 };
 
 
-                OSHistory.Children.Add(RLhistory);
-                OSHistory.Children.Add(DispLabel);
-                OSHistory.Children.Add(prlLabel);
-                ORHistory.Children.Add(OSHistory);   
+                card.Children.Add(imageLayout);
+                card.Children.Add(DispLabel);
+                card.Children.Add(prlLabel);
+                strip.Children.Add(card);   
 
             }
-            return ORHistory;
+            return strip;
         }
         async void OnItemSelected(object sender,ItemTappedEventArgs e){
             System.Console.WriteLine("--------On item selected");
