@@ -69,7 +69,7 @@ namespace VeldeZo
                     // returns a new action.
                     Application.Current.MainPage = new MainPage()
                     {
-                        Detail = new NavigationPage((VeldeZo.Views.profile)Activator.CreateInstance(typeof(VeldeZo.Views.profile)))
+                        Detail = new NavigationPage(new VeldeZo.Views.profile())
                     };
                 };
             }

@@ -65,11 +65,11 @@ namespace VeldeZo.Android
                 Snackbar.Make(rootView,
                                 "El acceso a llamadas es necesario para llamar a los vendedores.",
                                 Snackbar.LengthIndefinite)
-                                .SetAction("OK", v => ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsCall, RequestPhoneId))
+                                .SetAction("OK", v => ActivityCompat.RequestPermissions(_activity, PermissionsCall, RequestPhoneId))
                                 .Show();
             }
           
-            ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsCall, RequestPhoneId);
+            ActivityCompat.RequestPermissions(_activity, PermissionsCall, RequestPhoneId);
             return Task.FromResult(false);
         }
 
@@ -108,11 +108,11 @@ namespace VeldeZo.Android
                 Snackbar.Make(rootView,
                                 "El acceso a tu numero es necesario para contactar con vendedores.",
                                 Snackbar.LengthIndefinite)
-                                .SetAction("OK", v => ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsPhone, RequestPhoneId))
+                                .SetAction("OK", v => ActivityCompat.RequestPermissions(_activity, PermissionsPhone, RequestPhoneId))
                                 .Show();
             }
          
-            ActivityCompat.RequestPermissions((global::Android.App.Activity)_activity, PermissionsPhone, RequestPhoneId);
+            ActivityCompat.RequestPermissions(_activity, PermissionsPhone, RequestPhoneId);
             return "0";
         }
         /// <summary>

@@ -12,7 +12,7 @@ namespace VeldeZo.GenericClasses
         /// Registered as "Lines" to match the property below, so XAML and bindings resolve it;
         /// source updates flow one way.
         /// </summary>
-        public static readonly BindableProperty LinesProperty = BindableProperty.Create("Lines", typeof(int), typeof(MultilineLabel), _defaultLineSetting, Xamarin.Forms.BindingMode.OneWay, null, null, null, null, null);
+        public static readonly BindableProperty LinesProperty = BindableProperty.Create("Lines", typeof(int), typeof(MultilineLabel), _defaultLineSetting, BindingMode.OneWay);
         public int Lines
         {
             get

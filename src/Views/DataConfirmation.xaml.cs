@@ -18,7 +18,7 @@ namespace VeldeZo.Views
             var icon = string.Format("{0}{1}", Device.OnPlatform("Icons/", "", "Assets/Icons/"), "iconpencil.png");
             ToolbarItems.Add(new ToolbarItem("Filter", icon, async () => {
                 await Navigation.PushAsync(new ProfileEdit { Title = "Edita tu perfil" });
-            }, ToolbarItemOrder.Default, 0));
+            }));
         }
         protected override void OnAppearing()
         {

@@ -10,7 +10,6 @@ namespace VeldeZo.Views
         public GalleryNew()
         {
             InitializeComponent();
-            InitializeComponent();
 
             var carouselContentOne = new CarouselContent();
             var carouselContentTwo = new CarouselContent();
@@ -49,8 +48,7 @@ namespace VeldeZo.Views
             carouselContentList.Add(carouselContentTwo);
             carouselContentList.Add(carouselContentThree);
             carouselContentList.Add(carouselContentFour);
-            var test = new Carousel(carouselContentList);
-            Content = test;
+            Content = new Carousel(carouselContentList);
         }
     }
 }

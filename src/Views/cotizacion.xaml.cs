@@ -41,8 +41,8 @@ namespace VeldeZo.Views
             {
                 case "fv":
                     anios.Text = paso.ToString();
-                    double cuotas = Convert.ToDouble(paso) * 12;
-                    double interes_mensual = 5.833333333333334e-3; //(7%dividido12mesesenelaño) equivale 0.583333/100= 0.00583333333
+                    double cuotas = paso * 12;
+                    double interes_mensual = 0.07 / 12; //(7%dividido12mesesenelaño) equivale 0.583333/100= 0.00583333333
                     double numerador = Math.Pow(1 + interes_mensual, cuotas) * (interes_mensual);
                     double denominador = Math.Pow(1 + interes_mensual, cuotas) - 1;
                     // Standard annuity factor i(1+i)^n / ((1+i)^n - 1); 20 years gives n = 240

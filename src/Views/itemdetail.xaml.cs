@@ -29,7 +29,7 @@ namespace VeldeZo.Views
         {
             _tcitem = tcitem;
             InitializeComponent();
-            var iconshare = String.Format($"{Device.OnPlatform("Icons/", "", "Assets/Icons/")}iconoshare.png");
+            var iconshare = $"{Device.OnPlatform("Icons/", "", "Assets/Icons/")}iconoshare.png";
             ToolbarItems.Add(new ToolbarItem("Share", iconshare, async () =>
             {
                 ShareInfo(_tcitem.DisplayName, _tcitem.description, "http://listings.example");

@@ -104,7 +104,7 @@ namespace VeldeZo.Views
                     {
                         // The lambda captures the loop variable; since C# 5 each foreach iteration
                         // gets its own variable, so every card opens its own listing.
-                        Command = new Command(()=>OpenPage(VeldeZo.GenericClasses.Standarize.StandarizeTypeTCitem(item)))
+                        Command = new Command(()=>OpenPage(Standarize.StandarizeTypeTCitem(item)))
                     }
 
                 }
@@ -170,7 +170,7 @@ namespace VeldeZo.Views
                 // Top items are cast to TCItemF to share the converter used by the strips; a tap
                 // on any other type is caught and only logged.
                 TCItemF item = (TCItemF)e.Item;
-                OpenPage(VeldeZo.GenericClasses.Standarize.StandarizeTypeTCitem(item));
+                OpenPage(Standarize.StandarizeTypeTCitem(item));
                     
             }
             catch(Exception ex){
